@@ -109,7 +109,7 @@ namespace XML_Encryption {
                 writer.WriteLine(xmlDoc.OuterXml);
 
             // The file opens in whatever program is associated with .xml.
-            Process.Start(@"..\..\EncryptedRecipe.xml");
+            OpenDocument(@"..\..\EncryptedRecipe.xml");
 
             // Create a new RSA key.  In a real application, 
             // you would set the private key.
@@ -126,13 +126,26 @@ namespace XML_Encryption {
 
             eXml.AddKeyNameMapping("shared-key", key);
 
+            // Mono's CryptoConfig knows no XML Encryption URLs, so EncryptedXml could not create
+            // the AES-256 algorithm named on the EncryptedData without this mapping.
+            CryptoConfig.AddAlgorithm(typeof(RijndaelManaged), EncryptedXml.XmlEncAES256Url);
+
             // Decrypt the document using the mapped RSA key.
             eXml.DecryptDocument();
 
             // Write out the decrypted document.
             using (StreamWriter writer = new StreamWriter(@"..\..\DecryptedRecipe.xml"))
                 writer.WriteLine(xmlDoc.OuterXml);
-            Process.Start(@"..\..\DecryptedRecipe.xml");
+            OpenDocument(@"..\..\DecryptedRecipe.xml");
+        }
+
+        // On Unix Process.Start does not hand a document to its program, so xdg-open does; it is
+        // waited for so the two documents open in order.
+        static void OpenDocument(string path) {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", path.Replace('\\', '/')).WaitForExit();
+            else
+                Process.Start(path);
         }
     }
 }
