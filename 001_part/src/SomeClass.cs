@@ -47,10 +47,12 @@ class SomeClass
         // You can breakpoint before the following Console output command 
         // and observe the variables window after switching out of the 
         // application and then back to it.
-        Debugger.Break();
+        // Without a debugger the break would raise a user breakpoint and end the process.
+        if (Debugger.IsAttached)
+            Debugger.Break();
 
-        // This check runs only after the Debugger.Break call above returns, so the debugger can
-        // inspect wp before it prints.
+        // Under a debugger this check runs only after the Debugger.Break call above returns, so the
+        // debugger can inspect wp before it prints.
         Console.WriteLine("  IsInRole(WindowsBuiltInRole.User): {0}",
             wp.IsInRole(WindowsBuiltInRole.User));
         Console.WriteLine();
